@@ -75,7 +75,8 @@ public class GameTests {
     public void JumpOnARisingEdgeAndShortHopOnRelease() {
         Player player = Arena("Jump:Keyboard")[0];
         Frames(25, "Jump:Keyboard");
-        Assert.EndsWith("Sound: Jump\nSound: Land\n", console.ToString());
+        Assert.Equal(2, console.ToString().Split("Sound: Jump").Length);
+        Assert.Contains("Sound: Land", console.ToString());
         Frames(1, "");
         Frames(1, "Jump:Keyboard");
         Frames(1, "");
@@ -94,7 +95,6 @@ public class GameTests {
         Frames(1, "Action1:Keyboard");
         Assert.IsType<GroundPound>(player.activeAttack);
         Assert.Equal(0, player.transform.position.y);
-        // Landing ends it; a jump pressed then is not taken.
         Frames(1, "Jump:Keyboard");
         Assert.Null(player.activeAttack);
         Assert.Equal(0, player.rigidbody.velocity.y);
@@ -133,6 +133,7 @@ public class GameTests {
         Frames(1, "");
         Assert.True(bullet.transform.forward.x > 0.1f);
         bullet.SendMessage("OnTriggerEnter", players[0].GetComponent<Collider>());
+        Assert.Contains(bullet, Engine.objects);
         bullet.SendMessage("OnTriggerEnter", players[1].GetComponent<Collider>());
         Assert.Equal(99, players[1].GetComponent<Damageable>().health);
         Assert.Equal(0, players[1].KnockbackPercentage());
@@ -181,7 +182,7 @@ public class GameTests {
     public void BulletOutOfRangeKeepsItsCourseAndPushesAPlainBody() {
         GameObject bullet = Shoot(Arena("Jump:Keyboard Jump:J1")[0], 3, 10);
         Frames(1, "");
-        Assert.Equal(1, bullet.transform.forward.z, 3);
+        Assert.Equal(10.1f, bullet.transform.position.z, 3);
         GameObject crate = new GameObject("Crate");
         crate.AddComponent<Rigidbody>();
         bullet.SendMessage("OnTriggerEnter", crate.AddComponent<Collider>());

@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine: what the scripts, the example and the tests call. Sound and labels go
-// to the console.
+// Stand-in for the Unity engine: what the scripts, the example and the tests call.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -88,7 +87,7 @@ public class Transform : Component {
 }
 
 public class Camera : Behaviour {
-    // Set by the host, as the main camera of the scene that it loads.
+    // Set by the host.
     public static Camera main;
 }
 
@@ -110,7 +109,13 @@ public static class Engine {
             // What was destroyed meanwhile gets nothing.
             if (objects.Contains(gameObject)) {
                 gameObject.started = true;
-                gameObject.SendMessage(message);
+                try {
+                    gameObject.SendMessage(message);
+                }
+                catch (TargetInvocationException e) {
+                    // As in the engine, it is logged and the frame goes on.
+                    Console.WriteLine(e.InnerException);
+                }
             }
     }
 }
@@ -155,7 +160,7 @@ public struct Quaternion {
         return new Quaternion(Numerics.Quaternion.CreateFromYawPitchRoll(e.y, e.x, e.z));
     }
 
-    // Turns z to forward; CreateWorld turns -z to the direction it is given.
+    // Turns z to forward; CreateWorld turns -z to the given direction.
     public static Quaternion LookRotation(Vector3 forward) {
         return new Quaternion(Numerics.Quaternion.CreateFromRotationMatrix(
             Numerics.Matrix4x4.CreateWorld(Numerics.Vector3.Zero, forward * -1, Numerics.Vector3.UnitY)));
@@ -222,7 +227,7 @@ public class Rigidbody : Component {
     // As for mass 1, over one frame.
     public void AddForce(Vector3 force) { velocity += force * Time.deltaTime; }
 
-    // The engine's physics step: under gravity, down onto the ground or past it.
+    // The physics step: under gravity, onto the ground or past it.
     private void Step() {
         if (isKinematic)
             return;
@@ -278,6 +283,7 @@ public static class Application {
 public class AudioClip : Object {
 }
 
+// Sound and labels are written to the console.
 public class AudioSource : Behaviour {
     public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { Console.WriteLine("Sound: " + clip.name); }
 }
