@@ -12,7 +12,7 @@ public class Bullet : MonoBehaviour {
 
   void Update() {
     // search for target and begin homing
-    if(BrawlController.instance.players.Count >= 1) {
+    if(BrawlController.instance.players.Any(p => p.gameObject != owner)) {
       var searchPos = transform.position + transform.forward * forwardSearchDistance;
       // The nearest player is measured from a point forwardSearchDistance ahead, so targets in
       // front win over ones beside or behind; the shooter is excluded.

@@ -138,6 +138,7 @@ public class GameTests {
         Assert.Equal(99, players[1].GetComponent<Damageable>().health);
         Assert.Equal(0, players[1].KnockbackPercentage());
         Assert.DoesNotContain(bullet, Engine.objects);
+        BrawlController.instance.PlayerEliminated(players[1]);
         bullet = Shoot(players[0], 0, 0);
         Frames(31, "");
         Assert.DoesNotContain(bullet, Engine.objects);
