@@ -99,9 +99,7 @@ public class Player : MonoBehaviour, IKnockbackable {
     public bool isGrounded {
         get {
             RaycastHit hit;
-            bool hitsGround = Physics.Raycast(new Ray(transform.position, Vector3.down), out hit, jumpRayLength); 
-
-            return hitsGround;
+            return Physics.Raycast(new Ray(transform.position, Vector3.down), out hit, jumpRayLength);
         }
     }
 
