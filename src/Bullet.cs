@@ -16,7 +16,7 @@ public class Bullet : MonoBehaviour {
       var searchPos = transform.position + transform.forward * forwardSearchDistance;
       // The nearest player is measured from a point forwardSearchDistance ahead, so targets in
       // front win over ones beside or behind; the shooter is excluded.
-      var closestPlayer = BrawlController.instance.players.Where(p => p.gameObject != owner.gameObject).MinValue(
+      var closestPlayer = BrawlController.instance.players.Where(p => p.gameObject != owner).MinValue(
           (p) => (searchPos - p.transform.position).sqrMagnitude);
       var deltaPos = closestPlayer.transform.position - transform.position;
       // The range check uses distance from the bullet itself, not from searchPos, compared squared

@@ -24,7 +24,6 @@ public class GameObject : Object {
         Engine.objects.Add(this);
     }
 
-    public GameObject gameObject { get { return this; } }
     public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
     public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
     public T GetComponent<T>() where T : Component { return GetComponents<T>().FirstOrDefault(); }
